@@ -1,0 +1,27 @@
+namespace TortaVo.Properties {
+  
+  [global::System.Runtime.CompilerServices.CompilerGeneratedAttribute()]
+  [global::System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.VisualStudio.Editors.SettingsDesigner.SettingsSingleFileGenerator", "10.0.0.0")]
+  internal sealed partial class Settings : global::System.Configuration.ApplicationSettingsBase {
+    
+    private static Settings defaultInstance = ((Settings)(global::System.Configuration.ApplicationSettingsBase.Synchronized(new Settings())));
+    
+    public static Settings Default {
+      get {
+        return defaultInstance;
+      }
+    }
+    
+    [global::System.Configuration.UserScopedSettingAttribute()]
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+    [global::System.Configuration.DefaultSettingValueAttribute("0")]
+    public int W0_Count {
+      get {
+        return ((int)(this["W0_Count"]));
+      }
+      set {
+        this["W0_Count"] = value;
+      }
+    }
+  }
+}
