@@ -1,0 +1,25 @@
+namespace TortaVo.Properties {
+  
+  [global::System.CodeDom.Compiler.GeneratedCodeAttribute("System.Resources.Tools.StronglyTypedResourceBuilder", "4.0.0.0")]
+  [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+  [global::System.Runtime.CompilerServices.CompilerGeneratedAttribute()]
+  internal class Resources {
+    
+    private static global::System.Resources.ResourceManager resourceMan;
+    
+    internal static global::System.Resources.ResourceManager ResourceManager {
+      get {
+        if (object.ReferenceEquals(resourceMan, null)) {
+          resourceMan = new global::System.Resources.ResourceManager("TortaVo.Properties.Resources", typeof(Resources).Assembly);
+        }
+        return resourceMan;
+      }
+    }
+    
+    internal static byte[] Kanji4 {
+      get {
+        return ((byte[])(ResourceManager.GetObject("Kanji4")));
+      }
+    }
+  }
+}
