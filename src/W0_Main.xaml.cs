@@ -701,10 +701,10 @@ namespace TortaVo
         {
             int cnt = this.grdMain.Children.Count;
 
-            // 0 Resources以外全部削除
+            // 子要素を全部削除
             if (0 < cnt)
             {
-                for (int i = cnt - 1; i == 0; i--)
+                for (int i = cnt - 1; i >= 0; i--)
                 {
                     this.grdMain.Children.RemoveAt(i);
                 }
@@ -929,8 +929,9 @@ namespace TortaVo
                 }
             }
 
-            // The window is centred horizontally using its current ActualWidth.
-            this.Left = (dw - this.ActualWidth) / 2;
+            // The window is centred horizontally using the Width just set, as ActualWidth is only
+            // updated by the next layout pass.
+            this.Left = (dw - this.Width) / 2;
         }
         #endregion 自作メソッド領域
     }
