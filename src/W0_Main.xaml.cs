@@ -820,9 +820,9 @@ namespace TortaVo
 
             // WindowSize
             System.Drawing.Rectangle rect = System.Windows.Forms.Screen.PrimaryScreen.Bounds;
-            int rctHeight = rect.Width;
-            int rctWidth = rect.Height;
-            this.SetWindowSize(rctWidth, rctHeight);
+            int rctWidth = rect.Width;
+            int rctHeight = rect.Height;
+            this.SetWindowSize(rctHeight, rctWidth);
 
             this.Top = 2d;
 
@@ -837,7 +837,7 @@ namespace TortaVo
             CC.SetExitButtonStyle(this, this.btnExit);
 
             // 画面解像度が不十分な場合
-            if (rctHeight < RES_HOR || rctWidth < RES_VER)
+            if (rctWidth < RES_HOR || rctHeight < RES_VER)
             {
                 string msg = "画面解像度が以下の条件を満たしていません。" + CC.NL + CC.NL +
                              "　横方向画面解像度 " + RES_HOR + " ピクセル以上" + CC.NL +
