@@ -824,7 +824,7 @@ namespace TortaVo
             int rctHeight = rect.Height;
             this.SetWindowSize(rctHeight, rctWidth);
 
-            this.Top = 2d;
+            this.Top = CC.WIN_TOP;
 
             // 境界 配色
             this.gcol0.Background = CC.BRS_BORDER;
@@ -846,7 +846,7 @@ namespace TortaVo
                 this.tbkTime.Visibility = Visibility.Collapsed;
                 this.grdPlay.Visibility = Visibility.Collapsed;
 
-                CC.ShowMsg(msg, "EXC");
+                CC.ShowMsg(msg, CC.EXC);
             }
             else
             {
