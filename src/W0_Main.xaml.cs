@@ -903,35 +903,32 @@ namespace TortaVo
         /// <param name="vdw"></param>
         private void SetWindowSize(int vdh, int vdw)
         {
-            int dh = vdh;
-            int dw = vdw;
-
             // 最小サイズ
-            if (725 < dh - 43 && 1010 < dw - 14)
+            if (725 < vdh - 43 && 1010 < vdw - 14)
             {
                 // 横縦比
                 double rph = 1000d / 571d;
                 // 154 is the fixed rows of the main grid: 5 + 40 + 40 + 50 + 14 + 5. The 10 in the
                 // next line is the two 5-pixel side columns.
-                double ph = dh - 43 - 154L;
-                double pw = dw - 14 - 10L;
+                double ph = vdh - 43 - 154;
+                double pw = vdw - 14 - 10;
                 // Whichever dimension is the tighter limit sets the size, and the other is derived
                 // from the aspect ratio.
                 if (pw / ph < rph)
                 {
-                    this.Height = (pw / rph) + 154L;
-                    this.Width = pw + 10L;
+                    this.Height = (pw / rph) + 154;
+                    this.Width = pw + 10;
                 }
                 else
                 {
-                    this.Height = ph + 154L;
-                    this.Width = ph * rph + 10L;
+                    this.Height = ph + 154;
+                    this.Width = ph * rph + 10;
                 }
             }
 
             // The window is centred horizontally using the Width just set, as ActualWidth is only
             // updated by the next layout pass.
-            this.Left = (dw - this.Width) / 2;
+            this.Left = (vdw - this.Width) / 2;
         }
         #endregion 自作メソッド領域
     }
