@@ -98,7 +98,7 @@ namespace TortaVo {
         // 配列の長さすべてに0～255の乱数を格納する
         RNGCryptoServiceProvider rnd_crypto = new RNGCryptoServiceProvider();
         rnd_crypto.GetBytes(rndByte);
-        int r = (int)Math.Floor((decimal)(rndByte[0] * k / 256));
+        int r = rndByte[0] * k / 256;
         rnd[vmax - k] = al[r];
         al.RemoveAt(r);
       }
