@@ -250,7 +250,7 @@ namespace TortaVo
         /// </summary>
         /// <param name="sender"></param>
         /// <param name="e"></param>
-        private void dspTimer_Tick(object sender, object e)
+        private void dspTimer_Tick(object sender, EventArgs e)
         {
             this._ts = System.DateTime.Now - this._startTime;
             this.tbkTime.Text = this.GetTimeMsg();
